@@ -140,8 +140,10 @@ namespace 派系滑动ui4._8版本
 
         private IEnumerator 延迟生成占位符()
         {
-            // Waiting until end of frame gives the scroll setup, which itself waits two frames, a
-            // chance to have created the ScrollRect1 path.
+            // Waiting the same two frames as the scroll setup, then until end of frame, lets it
+            // create the ScrollRect1 path first.
+            yield return null;
+            yield return null;
             yield return new WaitForEndOfFrame();
             GenerateDebugPlaceholders(70);
         }
@@ -194,10 +196,12 @@ namespace 派系滑动ui4._8版本
 
         private void RefreshFactionList()
         {
+            StartCoroutine(延迟生成占位符());
         }
 
         private void ClearCache()
         {
+            _debugPlaceholders.Clear();
         }
     }
 }
