@@ -17,7 +17,7 @@ namespace 派系滑动ui4._8版本
             // subscribes to scene events before the first scene load it must react to.
             GameObject go = new GameObject("派系场景排序UI");
             DontDestroyOnLoad(go);
-            var ui = go.AddComponent<派系场景排序UI>();
+            go.AddComponent<派系场景排序UI>();
             // 单例会自动初始化，不需要手动调用 Instance
         }
     }

@@ -59,29 +59,29 @@ namespace 派系滑动ui4._8版本
             // ScrollRect and break the later path lookups.
             if (_scrollRectAdded) return;
 
-            GameObject target1 = GameObject.Find("ConsoleGameUI/TitleSafe/TitleSafeScale/PlacementUI/UnitsUI/ExpandedFactionMover/ExpandedUI");
-            if (target1 == null)
+            GameObject expandedUI = GameObject.Find("ConsoleGameUI/TitleSafe/TitleSafeScale/PlacementUI/UnitsUI/ExpandedFactionMover/ExpandedUI");
+            if (expandedUI == null)
             {
                 Debug.LogWarning("没找到 ExpandedUI 物体");
                 return;
             }
 
-            SetupScrollRect(target1);
+            SetupScrollRect(expandedUI);
             _scrollRectAdded = true;
         }
 
-        private void SetupScrollRect(GameObject target1)
+        private void SetupScrollRect(GameObject expandedUI)
         {
             // 1. 获取原始 ExpandedUI
-            RectTransform target1Rect = target1.GetComponent<RectTransform>();
-            Transform parentTransform = target1.transform.parent;
+            RectTransform expandedUIRect = expandedUI.GetComponent<RectTransform>();
+            Transform parentTransform = expandedUI.transform.parent;
             // The original layout is captured before reparenting so the new ScrollRect can take
             // over ExpandedUI's exact place on screen.
-            Vector3 originalLocalPos = target1Rect.localPosition;
-            Vector2 originalSize = target1Rect.sizeDelta;
-            Vector2 originalAnchorMin = target1Rect.anchorMin;
-            Vector2 originalAnchorMax = target1Rect.anchorMax;
-            Vector2 originalPivot = target1Rect.pivot;
+            Vector3 originalLocalPos = expandedUIRect.localPosition;
+            Vector2 originalSize = expandedUIRect.sizeDelta;
+            Vector2 originalAnchorMin = expandedUIRect.anchorMin;
+            Vector2 originalAnchorMax = expandedUIRect.anchorMax;
+            Vector2 originalPivot = expandedUIRect.pivot;
 
             // 2. 创建 ScrollRect, Viewport
             var scrollRectGO = new GameObject("ScrollRect1", typeof(RectTransform));
@@ -116,25 +116,24 @@ namespace 派系滑动ui4._8版本
             var mask = viewportGO.AddComponent<RectMask2D>();
             // ExpandedUI moves under the viewport with worldPositionStays false, so its rect is
             // later re-anchored to the viewport's top edge.
-            target1.transform.SetParent(viewportGO.transform, false);
+            expandedUI.transform.SetParent(viewportGO.transform, false);
             // A negative top padding extends the mask 257 units above the viewport, leaving
             // content drawn above the top visible.
             mask.padding = new Vector4(0, -257, 0, 0);
 
             // 3. 获取 Content (Factions)
-            GameObject targetContent = GameObject.Find("ConsoleGameUI/TitleSafe/TitleSafeScale/PlacementUI/UnitsUI/ExpandedFactionMover/ScrollRect1/Viewport/ExpandedUI/Factions");
-            var target2Rect = targetContent.GetComponent<RectTransform>();
-            var target1Rect1 = target1.GetComponent<RectTransform>();
+            GameObject factions = GameObject.Find("ConsoleGameUI/TitleSafe/TitleSafeScale/PlacementUI/UnitsUI/ExpandedFactionMover/ScrollRect1/Viewport/ExpandedUI/Factions");
+            var factionsRect = factions.GetComponent<RectTransform>();
             // Top-stretch anchors with a top pivot pin ExpandedUI to the top of the viewport so
             // scrolling starts at the first entry.
-            target1Rect1.pivot = new Vector2(0.5f, 1f);
-            target1Rect1.anchorMin = new Vector2(0f, 1f);
-            target1Rect1.anchorMax = new Vector2(1f, 1f);
-            target1Rect1.anchoredPosition = Vector2.zero;
+            expandedUIRect.pivot = new Vector2(0.5f, 1f);
+            expandedUIRect.anchorMin = new Vector2(0f, 1f);
+            expandedUIRect.anchorMax = new Vector2(1f, 1f);
+            expandedUIRect.anchoredPosition = Vector2.zero;
 
             // Factions, not ExpandedUI, is the scrolled content, so its height decides the scroll
             // range.
-            scrollRect.content = target2Rect;
+            scrollRect.content = factionsRect;
             scrollRect.viewport = viewportRect;
         }
 
